@@ -1,0 +1,145 @@
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using System.Collections.Generic;
+using System.Collections;
+using UnityEngine.Networking;
+using UnityEngine.Events;
+
+public class PlayerSaveCloud : MonoBehaviour
+{
+    public static PlayerSaveCloud instance;
+
+    string secretKey = "SECRET_KEY_PLACEHOLDER";
+    public static string uniqueID;
+
+    // cloud
+    public static byte[] cloudData;
+
+    // Проверяем на передачу данных
+    public static bool saves;
+    public static PlayerSaveCloud GetInstance()
+    {
+        if (instance == null)
+        {
+            instance = new GameObject().AddComponent<PlayerSaveCloud>();
+        }
+        return instance;
+    }
+
+    // Сохранение на сервер
+    public static void SaveCloud(string id)
+    {
+        uniqueID = id;
+
+        GetInstance().StartCoroutine(GetInstance().SaveUpdateServer());
+    }
+
+    // Загрузка с сервера
+    public static void LoadCloud(string id, bool autoLoad, UnityAction okSave, UnityAction okError, UnityAction auto, UnityAction loadSave)
+    {
+        uniqueID = id;
+
+        GetInstance().StartCoroutine(GetInstance().LoadCloudSave(okSave, okError, auto, loadSave, autoLoad));
+    }
+
+
+    public static void CloudSaveFile()
+    {
+
+
+    }
+
+    public static void CloudLoadFile()
+    {
+        ReadByte(cloudData);
+        // сохраняем файл с загруженного сервера
+        PlayerSaveFile.LoadData();
+    }
+
+    public static void SaveFile()
+    {
+        ReadByte(cloudData);
+        PlayerSaveFile.LoadData();
+    }
+
+    public IEnumerator _LOAD()
+    {
+        yield return new WaitForEndOfFrame();
+        Application.Quit();
+    }
+
+    // читаем файл
+    byte[] ReadFile()
+    {
+        MemoryStream data = new MemoryStream();
+        BinaryFormatter converter = new BinaryFormatter();
+        converter.Serialize(data, PlayerSaveFile.dataPlayer);
+        return data.ToArray();
+    }
+
+    // Копируем поток
+    public static void CopyStream(Stream input, Stream output)
+    {
+        byte[] buffer = new byte[16 * 1024];
+        int len;
+        while ((len = input.Read(buffer, 0, buffer.Length)) > 0)
+        {
+            output.Write(buffer, 0, len);
+        }
+    }
+
+
+
+    // Отправляем в файл
+    public static void ReadByte(byte[] data)
+    {
+        MemoryStream memStream = new MemoryStream(data);
+        BinaryFormatter bf = new BinaryFormatter();
+
+        PlayerSaveFile.dataPlayer = (PlayerSaveFile.DataPlayer)bf.Deserialize(memStream);
+    }
+
+    // Зашифровываем
+    public string Md5Sum(string strToEncrypt)
+    {
+        UTF8Encoding ue = new UTF8Encoding();
+        byte[] bytes = ue.GetBytes(strToEncrypt);
+
+        // encrypt bytes
+        MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
+        byte[] hashBytes = md5.ComputeHash(bytes);
+
+        // Convert the encrypted bytes back to a string (base 16)
+        string hashString = "";
+
+        for (int i = 0; i < hashBytes.Length; i++)
+        {
+            hashString += System.Convert.ToString(hashBytes[i], 16).PadLeft(2, '0');
+        }
+        return hashString.PadLeft(32, '0');
+    }
+
+
+    // Save 
+    public IEnumerator SaveUpdateServer()
+    {
+        if (saves) yield break;
+
+        saves = false;
+        
+
+        yield break;
+    }
+
+
+    // Load from cloud
+    public IEnumerator LoadCloudSave(UnityAction okSave, UnityAction okError, UnityAction okAuto, UnityAction loadSave, bool auto)
+    {
+
+        yield return new WaitForSeconds(1);
+    }
+
+}
