@@ -130,11 +130,11 @@ public class PlayerSave
 
     public static void DeleteInt(string nameSave)
     {
-        if (_intName.IndexOf(nameSave) != -1)
+        if (_stringName.IndexOf(nameSave) != -1)
         {
-            int nameIndex = _intName.IndexOf(nameSave);
-            _intName.RemoveAt(nameIndex);
-            _int.RemoveAt(nameIndex);
+            int nameIndex = _stringName.IndexOf(nameSave);
+            _stringName.RemoveAt(nameIndex);
+            _string.RemoveAt(nameIndex);
         }
     }
     public static void DeleteFloat(string nameSave)
@@ -269,7 +269,7 @@ public class PlayerSave
     /// Массив, сохранение и загрузка
     /// </summary>
 
-    public static Dictionary<string, int> listDictionary;
+    public static Dictionary<string, int> listDictionary = new Dictionary<string, int>();
     public static void SetArrayFloat(string nameSave, List<float> array)
     {
         // добавление массива если первый раз добавлен

@@ -212,6 +212,8 @@ public class PlayerSaveFile
         _arrayNameColor = player._nameColor;
         _color = player._color;
 
+        PlayerSave.listDictionary = player.dic;
+
         SaveFile(false);
     }
 
