@@ -15,6 +15,9 @@ public class PlayerSaveCloud : MonoBehaviour
     string secretKey = "SECRET_KEY_PLACEHOLDER";
     public static string uniqueID;
 
+    // Адрес сервера сохранений, задаёт вызывающий
+    public static string url;
+
     // cloud
     public static byte[] cloudData;
 
@@ -128,6 +131,10 @@ public class PlayerSaveCloud : MonoBehaviour
     {
         if (saves) yield break;
 
+        saves = true;
+        UnityWebRequest www = UnityWebRequest.Post(url + "/save", Form());
+        yield return www.SendWebRequest();
+
         saves = false;
         
 
@@ -140,6 +147,42 @@ public class PlayerSaveCloud : MonoBehaviour
     {
 
         yield return new WaitForSeconds(1);
+
+        UnityWebRequest www = UnityWebRequest.Post(url + "/load", Form(false));
+        yield return www.SendWebRequest();
+
+        if (www.result != UnityWebRequest.Result.Success)
+        {
+            okError?.Invoke();
+        }
+        else if (www.downloadHandler.data.Length == 0)
+        {
+            okSave?.Invoke();
+        }
+        else
+        {
+            cloudData = www.downloadHandler.data;
+            if (auto)
+            {
+                CloudLoadFile();
+                okAuto?.Invoke();
+            }
+            else
+            {
+                loadSave?.Invoke();
+            }
+        }
+    }
+
+    // Форма запроса: id, его хеш и, при сохранении, файл
+    WWWForm Form(bool withSave = true)
+    {
+        WWWForm form = new WWWForm();
+        form.AddField("id", uniqueID);
+        form.AddField("hash", Md5Sum(uniqueID + secretKey));
+        if (withSave)
+            form.AddBinaryData("save", ReadFile());
+        return form;
     }
 
 }
