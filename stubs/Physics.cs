@@ -106,13 +106,14 @@ namespace UnityEngine
                 rb.Move(dt);
 
             SphereCollider[] all = Active<SphereCollider>();
+            bool[] moves = all.Select(c => c.attachedRigidbody != null).ToArray();
             var now = new HashSet<(SphereCollider, SphereCollider)>();
             for (int i = 0; i < all.Length; i++)
             {
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     SphereCollider a = all[i], b = all[j];
-                    if (a.transform.root != b.transform.root && (a.attachedRigidbody != null || b.attachedRigidbody != null)
+                    if (a.transform.root != b.transform.root && (moves[i] || moves[j])
                         && Vector3.Distance(a.transform.position, b.transform.position) < a.radius + b.radius)
                         now.Add((a, b));
                 }
