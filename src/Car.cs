@@ -102,6 +102,7 @@ public class Car : MonoBehaviour
         oneForce = true;
         moveDis = true;
         move = true;
+        brakeTrigger = false;
         currentPathObj = 0;
         explosion.SetActive(false);
         crash = false;
@@ -183,6 +184,10 @@ public class Car : MonoBehaviour
                     Brake("brake distance to car");
                     moveDis = false;
                 }   
+                else
+                {
+                    moveDis = true;
+                }
             }
             else
             {

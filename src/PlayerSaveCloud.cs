@@ -1,6 +1,7 @@
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using System.Collections.Generic;
@@ -101,8 +102,30 @@ public class PlayerSaveCloud : MonoBehaviour
     {
         MemoryStream memStream = new MemoryStream(data);
         BinaryFormatter bf = new BinaryFormatter();
+        bf.Binder = new SaveBinder();
 
         PlayerSaveFile.dataPlayer = (PlayerSaveFile.DataPlayer)bf.Deserialize(memStream);
+    }
+
+    // С сервера читаем только типы сохранения
+    static readonly System.Type[] saveTypes =
+    {
+        typeof(PlayerSaveFile.DataPlayer), typeof(List<string>), typeof(List<int>), typeof(List<float>),
+        typeof(List<SaveSystem.PlayerSaveArray.ArraySaveFloat>), typeof(SaveSystem.PlayerSaveArray.ArraySaveFloat),
+        typeof(List<SaveSystem.PlayerSaveColor.SaveFloat>), typeof(SaveSystem.PlayerSaveColor.SaveFloat),
+        typeof(Dictionary<string, int>), typeof(KeyValuePair<string, int>),
+        System.Type.GetType("System.Collections.Generic.GenericEqualityComparer`1[System.String]")
+    };
+
+    class SaveBinder : SerializationBinder
+    {
+        public override System.Type BindToType(string assemblyName, string typeName)
+        {
+            System.Type type = System.Type.GetType(typeName + ", " + assemblyName);
+            if (System.Array.IndexOf(saveTypes, type) == -1)
+                throw new SerializationException("Not a save type: " + typeName);
+            return type;
+        }
     }
 
     // Зашифровываем

@@ -75,7 +75,8 @@ public class PlayerSaveFile
             load = File.Open(saveFile + "/" + nameSave, FileMode.Open);
             BinaryFormatter bf = new BinaryFormatter();
 
-            dataPlayer = (DataPlayer)bf.Deserialize(load);
+            using (load)
+                dataPlayer = (DataPlayer)bf.Deserialize(load);
         }
 
         LoadData();
@@ -107,7 +108,7 @@ public class PlayerSaveFile
             return;
         }
 
-        Stream load = File.Open(saveFile + "/" + nameSave, FileMode.Open);
+        using Stream load = File.Open(saveFile + "/" + nameSave, FileMode.Open);
         BinaryFormatter bf = new BinaryFormatter();
 
         dataPlayer = (DataPlayer)bf.Deserialize(load);

@@ -21,6 +21,11 @@ public class CloudTests
         PlayerSaveCloud.url = server.url;
         PlayerSave.SetString("PlayerID", "player-1");
         PlayerSave.SetInt("Gold", 250);
+        PlayerSave.SetArrayFloat("Laps", new List<float> { 1.5f });
+        PlayerSave.SetColor("Paint", Color.white);
+        PlayerSave.AddDictionary("Keys", 3);
+        PlayerSave.SetFloat("Volume", 0.5f);
+        PlayerSave.SetTransform("Car", new GameObject().transform);
         PlayerSaveFile.SaveFile(true);
         PlayerSave.SetInt("Gold", 999);
         PlayerSaveFile.SaveFile(true);

@@ -90,6 +90,10 @@ public class RunTests
         Assert.InRange(freedAt, 8, 8.5f);
         Assert.False(car.gameObject.activeSelf);
         Assert.Contains(car, CarsGreate.instance.carPool);
+
+        car.CarStart(point);
+        Engine.Run(0.1f);
+        Assert.Equal("Accel standard", car._debug);
     }
 
     [Fact]
