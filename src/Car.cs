@@ -248,8 +248,8 @@ public class Car : MonoBehaviour
     /// </summary>
     public void Accel(string s)
     {
-        WheelColliders[0].motorTorque = powerEngine * 1;
-        WheelColliders[1].motorTorque = powerEngine * 1;
+        WheelColliders[0].motorTorque = powerEngine;
+        WheelColliders[1].motorTorque = powerEngine;
         foreach (WheelCollider wheel in WheelColliders)
         {
             wheel.brakeTorque = 0;
@@ -298,7 +298,7 @@ public class Car : MonoBehaviour
     /// Tap boost, allowed once per spawn by oneForce. offsetAccel = 0.2 holds off turn braking for
     /// about 0.2 s.
     /// </summary>
-    public void Accceleration()
+    public void Acceleration()
     {
         if (oneForce)
         {

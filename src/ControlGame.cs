@@ -32,7 +32,7 @@ public class ControlGame : MonoBehaviour
                     // The car's post-boost cap is overwritten with this component's value before
                     // boosting.
                     hit.collider.transform.root.GetComponent<Car>().maxSpeedForce = maxSpeedForce;
-                    hit.collider.transform.root.GetComponent<Car>().Accceleration();
+                    hit.collider.transform.root.GetComponent<Car>().Acceleration();
                 }
             }
         }
