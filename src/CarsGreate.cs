@@ -16,7 +16,7 @@ public class CarsGreate : MonoBehaviour
     public int pointLenght = 8;
     
     public List<int> ran = new List<int>();
-    private int lengt = 3;
+    private int historyLength = 3;
     private int x;
 
     public float minTime = 1;
@@ -70,7 +70,7 @@ public class CarsGreate : MonoBehaviour
     {
         carPool.Clear();
         // One car per frame spreads the cost. Menu.StartCar runs only after all 50 exist.
-        for (int ii = 0; ii < 50; ii++)
+        for (int i = 0; i < 50; i++)
         {
             // Choose returns an index below carPrefabs.Length, so cars needs at least that many
             // entries.
@@ -98,19 +98,19 @@ public class CarsGreate : MonoBehaviour
 
         // Up to three random picks try to avoid a car that is still active; the third pick is used
         // either way.
-        int idw = Random.Range(0, carPool.Count);
+        int index = Random.Range(0, carPool.Count);
 
-        if (carPool[idw].gameObject.activeSelf)
+        if (carPool[index].gameObject.activeSelf)
         {
-            idw = Random.Range(0, carPool.Count);
-            if (carPool[idw].gameObject.activeSelf)
+            index = Random.Range(0, carPool.Count);
+            if (carPool[index].gameObject.activeSelf)
             {
-                idw = Random.Range(0, carPool.Count);
+                index = Random.Range(0, carPool.Count);
             }
         }
 			
-        carPool[idw].CarStart(Points.instance.points[point]);
-        carPool.RemoveAt(idw);
+        carPool[index].CarStart(Points.instance.points[point]);
+        carPool.RemoveAt(index);
     }
 
     /// <summary>
@@ -151,7 +151,7 @@ public class CarsGreate : MonoBehaviour
 
     void RandomCar()
     {
-        int r = RandomInfinty(Points.instance.points);
+        int r = RandomFreePoint(Points.instance.points);
             
         // -2 means every point is busy, so no car spawns this tick.
         if (r == -2)
@@ -159,9 +159,9 @@ public class CarsGreate : MonoBehaviour
 
         CarCreate(r);
         // History length is ranLenght[0] while the interval is above minTime + 0.2, otherwise
-        // ranLenght[1]. The list grows to lengt + 1 entries, then rolls.
-        lengt = startLvl > minTime + 0.2f ? ranLenght[0] : ranLenght[1];
-        if (ran.Count > lengt)
+        // ranLenght[1]. The list grows to historyLength + 1 entries, then rolls.
+        historyLength = startLvl > minTime + 0.2f ? ranLenght[0] : ranLenght[1];
+        if (ran.Count > historyLength)
         {
             ran.RemoveAt(0);
             ran.Add(r);
@@ -204,7 +204,7 @@ public class CarsGreate : MonoBehaviour
     /// Tries list.Length random picks. If none is free, it scans all points and returns the last
     /// free index, or -2 when none is free.
     /// </summary>
-    int RandomInfinty(Points.Point[] list)
+    int RandomFreePoint(Points.Point[] list)
     {
         int a = -1;
         int i = 0;
