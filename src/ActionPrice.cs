@@ -34,7 +34,7 @@ public class ActionPrice : MonoBehaviour
 
         if (PlayerSave.GetString("KitStartTime") != "")
 		{
-            TimeSpan timer = new TimeSpan();
+            TimeSpan timer;
             DateTime f = Convert.ToDateTime(PlayerSave.GetString("KitStartTime"));
             timer = f.Subtract(DateTime.UtcNow);
 
@@ -61,7 +61,7 @@ public class ActionPrice : MonoBehaviour
 		if (PlayerSave.GetString("KitFinishTime")  != "")
 		{
 
-			TimeSpan timer = new TimeSpan ();
+			TimeSpan timer;
 			try{
 				DateTime e = Convert.ToDateTime (PlayerSave.GetString ("KitFinishTime"));
 				timer = e.Subtract (DateTime.UtcNow);
@@ -110,7 +110,7 @@ public class ActionPrice : MonoBehaviour
 	{
 		yield return new WaitForSeconds(1);
 
-        TimeSpan timer = new TimeSpan();
+        TimeSpan timer;
 		try{
             DateTime e = Convert.ToDateTime(PlayerSave.GetString("KitFinishTime"));
             timer = e.Subtract(DateTime.UtcNow);

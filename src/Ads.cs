@@ -145,7 +145,7 @@ public class Ads : MonoBehaviour
 
     public void HandleUserEarnedRewardCoin(object sender, Reward args)
     {
-        string type = args.Type.ToString();
+        string type = args.Type;
         double amount = args.Amount;
         print("HandleRewardedAdRewarded event received for " + amount.ToString() + " " + type);
         // The callback may be null if no Show has stored one; after a reward, a fresh ad is
@@ -156,7 +156,7 @@ public class Ads : MonoBehaviour
     
     public void HandleUserEarnedRewardLevel(object sender, Reward args)
     {
-        string type = args.Type.ToString();
+        string type = args.Type;
         double amount = args.Amount;
         print("HandleRewardedAdRewarded event received for " + amount.ToString() + " " + type);
         _level?.Invoke();

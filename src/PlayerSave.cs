@@ -353,10 +353,8 @@ public class PlayerSave
     // Загрузка цвета
     public static Color GetColor(string nameSave)
     {
-        Color color;
-        color = new Color();
-        int nameIndex = 0;
-        nameIndex = SaveSystem.PlayerSaveColor._arrayNameColor.IndexOf(nameSave);
+        Color color = new Color();
+        int nameIndex = SaveSystem.PlayerSaveColor._arrayNameColor.IndexOf(nameSave);
         if (nameIndex != -1)
         {
             color.r = SaveSystem.PlayerSaveColor._color[nameIndex]._float[0];
